@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Matched to a ButtonObj by equal id.
+/// </summary>
+public class Door : MonoBehaviour
+{
+    public int id;
+}

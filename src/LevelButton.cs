@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LevelButton : MonoBehaviour
+{
+    public int id;
+
+    public void SelectLvl()
+    {
+        GameObject.Find("Save").GetComponent<LevelDataStorer>().SelectLevel(id);
+    }
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class OnlineData
+{
+    public List<OnlineLevelData> Levels;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OnlineLevelData
+{
+    public string LevelName;
+    public string Creator;
+}

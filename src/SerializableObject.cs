@@ -1,0 +1,56 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SerializableObject
+{
+    public float xPos;
+    public float yPos;
+    public float xScale;
+    public float yScale;
+    public int objId;
+    public int specialId;
+    public SerializableQuaternion rotation;
+
+    public SerializableObject(Vector2 pos, Vector2 scale, Quaternion Rotation, int objid = 0, int sId = -1)
+    {
+        xPos = pos.x;
+        yPos = pos.y;
+        xScale = scale.x;
+        yScale = scale.y;
+        rotation = Rotation;
+        objId = objid;
+        specialId = sId;
+    }
+}
+[Serializable]
+public struct SerializableQuaternion
+{
+    public float x;
+    public float y;
+    public float z;
+    public float w;
+
+    public SerializableQuaternion(float rX, float rY, float rZ, float rW)
+    {
+        x = rX;
+        y = rY;
+        z = rZ;
+        w = rW;
+    }
+
+    public override string ToString()
+    {
+        return String.Format("[{0}, {1}, {2}, {3}]", x, y, z, w);
+    }
+
+    public static implicit operator Quaternion(SerializableQuaternion rValue)
+    {
+        return new Quaternion(rValue.x, rValue.y, rValue.z, rValue.w);
+    }
+
+    public static implicit operator SerializableQuaternion(Quaternion rValue)
+    {
+        return new SerializableQuaternion(rValue.x, rValue.y, rValue.z, rValue.w);
+    }
+}
