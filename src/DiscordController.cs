@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using ChromaCore.Settings;

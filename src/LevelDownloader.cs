@@ -22,7 +22,7 @@ public class LevelDownloader : MonoBehaviour
 
     IEnumerator GetRequest(string levelName)
     {
-        string uri = LevelList.url + "/" + levelName + ".level";
+        string uri = LevelList.url + levelName + ".level";
         using (UnityWebRequest webRequest = UnityWebRequest.Get(uri))
         {
             // Request and wait for the desired page.

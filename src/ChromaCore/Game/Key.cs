@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ChromaCore.Game
+{
+    public class Key : MonoBehaviour
+    {
+        public int id;
+    }
+}
