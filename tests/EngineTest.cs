@@ -26,6 +26,18 @@ public abstract class EngineTest : IDisposable
         Console.SetError(errors);
     }
 
+    /// <summary>The sound system as the scene holds it: a Sounds with six sources, registered on Awake.</summary>
+    protected static ChromaCore.Player.Sounds SoundSystem()
+    {
+        var obj = new GameObject("Sounds");
+        obj.SetActive(false);
+        var sounds = obj.AddComponent<ChromaCore.Player.Sounds>();
+        sounds.sounds = new AudioSource[6];
+        for (int i = 0; i < 6; i++) sounds.sounds[i] = obj.AddComponent<AudioSource>();
+        obj.SetActive(true);
+        return sounds;
+    }
+
     public void Dispose()
     {
         Console.SetOut(stdout);

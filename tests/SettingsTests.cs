@@ -1,4 +1,3 @@
-using ChromaCore.Player;
 using ChromaCore.Settings;
 using UnityEngine;
 using UnityEngine.Rendering;
@@ -40,7 +39,7 @@ public class SettingsTests : EngineTest
         Assert.False(Screen.fullScreen);
         Assert.True(debugPanel.activeSelf);
         Assert.True(CharCustom.rgb);
-        Assert.False(Manager.enableParticles);
+        Assert.False(ChromaCore.Player.Manager.enableParticles);
         Assert.False(SettingLoader.hideCursor);
         Assert.Equal(0.25f, SettingLoader.sfxVolume);
     }
@@ -49,11 +48,8 @@ public class SettingsTests : EngineTest
     public void UpdateSettingAppliesTheOneChangedValue()
     {
         var loader = Loader(new GameObject("Volume").AddComponent<Volume>());
-        var soundsObj = new GameObject("Sounds");
-        soundsObj.SetActive(false);
-        var jump = soundsObj.AddComponent<AudioSource>();
-        soundsObj.AddComponent<Sounds>().sounds = new[] { jump };
-        soundsObj.SetActive(true);
+        var sounds = SoundSystem();
+        var jump = sounds.sounds[0];
 
         SettingLoader.windowedMode = true;
         loader.UpdateSetting(2);
@@ -66,7 +62,7 @@ public class SettingsTests : EngineTest
         loader.UpdateSetting(7);
         Assert.False(jump.isPlaying);
         Object.DontDestroyOnLoad(loader);
-        Object.DontDestroyOnLoad(soundsObj);
+        Object.DontDestroyOnLoad(sounds);
         SceneManager.LoadScene("Menu");
         loader.UpdateSetting(7);
         Assert.True(jump.isPlaying);
