@@ -119,8 +119,7 @@ public class DiscordController : MonoBehaviour
     {
         if (logToFile)
         {
-            // WriteAllText replaces the file, so the log holds only the latest message.
-            File.WriteAllText(Application.persistentDataPath + "/Discord.log", string.Format("Discord:{0} - {1}", level, message) + "\n");
+            File.AppendAllText(Application.persistentDataPath + "/Discord.log", string.Format("Discord:{0} - {1}", level, message) + "\n");
             Debug.Log(string.Format("Discord:{0} - {1}", level, message) + ". (logged to file)");
         }
         else

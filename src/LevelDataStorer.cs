@@ -104,7 +104,7 @@ public class LevelDataStorer : MonoBehaviour
             Directory.CreateDirectory(path);
         }
         DirectoryInfo dir = new DirectoryInfo(path);
-        FileInfo[] info = dir.GetFiles();
+        FileInfo[] info = dir.GetFiles("*.level");
         files = new string[info.Length];
         for (int i = 0; i < info.Length; i++)
         {

@@ -41,8 +41,13 @@ public class LevelDownloader : MonoBehaviour
                     Debug.LogError(pages[page] + ": HTTP Error: " + webRequest.error);
                     break;
                 case UnityWebRequest.Result.Success:
+                    string filePath = downloadPath + levelName + ".level";
+                    if(!LevelEntryData.IsInsideFolder(downloadPath, filePath)) {
+                        Debug.LogError("Invalid level name: " + levelName);
+                        break;
+                    }
                     Debug.Log("Downloaded level");
-                    File.WriteAllBytes(downloadPath + levelName + ".level", webRequest.downloadHandler.data);
+                    File.WriteAllBytes(filePath, webRequest.downloadHandler.data);
                     break;
             }
         }

@@ -36,8 +36,12 @@ public class LevelEntryData : MonoBehaviour
 
     IEnumerator DownloadLevel(string fileURL, bool tmp = true)
     {
-        UnityWebRequest www = UnityWebRequest.Get(fileURL);
+        using UnityWebRequest www = UnityWebRequest.Get(fileURL);
         yield return www.SendWebRequest();
+        if(www.result != UnityWebRequest.Result.Success) {
+            Debug.LogError(levelName + ": Error: " + www.error);
+            yield break;
+        }
 
         string folder;
         if(tmp) {
@@ -56,7 +60,7 @@ public class LevelEntryData : MonoBehaviour
         
         yield return new WaitForEndOfFrame();
 
-        if(tmp) {
+        if(!tmp) {
             var msgTitle = "Level Download";
             var msgDesc = "Level Download Complete!";
             string[] msgBtns = new string[]{"OK"};
@@ -64,7 +68,7 @@ public class LevelEntryData : MonoBehaviour
         }
     }
 
-    private static bool IsInsideFolder(string folder, string path)
+    public static bool IsInsideFolder(string folder, string path)
     {
         // A trailing separator is appended so a sibling such as "Levels2" does not match "Levels"
         // as a prefix.

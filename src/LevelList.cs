@@ -17,7 +17,7 @@ public class LevelList : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Keypad7))
+        if (Input.GetKeyDown(KeyCode.Keypad7) && onlineData != null)
         {
             DownloadLevel(onlineData.Levels[0].LevelName);
         }

@@ -171,8 +171,12 @@ public class OnlineLevelManager : MonoBehaviour
     /// </summary>
     IEnumerator LoadLevelIcon(string imageURL, Image levelImage)
     {
-        UnityWebRequest www = UnityWebRequestTexture.GetTexture(imageURL);
+        using UnityWebRequest www = UnityWebRequestTexture.GetTexture(imageURL);
         yield return www.SendWebRequest();
+        if(www.result != UnityWebRequest.Result.Success) {
+            Debug.LogError(imageURL + ": Error: " + www.error);
+            yield break;
+        }
         Texture2D loadedImage = DownloadHandlerTexture.GetContent(www);
         levelImage.sprite = Sprite.Create(loadedImage, new Rect(0, 0, loadedImage.width, loadedImage.height), Vector2.zero);
     }

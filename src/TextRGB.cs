@@ -32,6 +32,6 @@ public class TextRGB : MonoBehaviour
 
     private void LateUpdate()
     {
-        GetComponent<TMPro.TMP_Text>().color = color;
+        GetComponent<TMPro.TMP_Text>().color = color / 255;
     }
 }

@@ -37,12 +37,12 @@ public class DiscordTests : EngineTest
 
             SceneManager.LoadScene("Level 1");
             Engine.Frame();
-            Assert.Equal("Discord:Debug - Activity: Level 1 / Playing\n", File.ReadAllText(logFile));
+            Assert.Equal("Discord:Debug - Activity: In the menu / Idle\nDiscord:Debug - Activity: Level 1 / Playing\n", File.ReadAllText(logFile));
             SceneManager.LoadScene("Online Levels");
             Engine.Frame();
             Assert.True(controller);
             Assert.Contains("Scene index is greater", errors.ToString());
-            Assert.Equal("Discord:Debug - Activity: Level 1 / Playing\n", File.ReadAllText(logFile));
+            Assert.EndsWith("Level 1 / Playing\n", File.ReadAllText(logFile));
 
             var second = Controller(("Other", "Other"));
             Engine.Frame();

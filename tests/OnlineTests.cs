@@ -189,15 +189,25 @@ public class OnlineTests : EngineTest
         castle.LoadLevel();
         Engine.Frame();
         Assert.Equal(level, File.ReadAllText(Path.Combine(Application.temporaryCachePath, "Castle.level")));
-        Assert.Equal("Level Download Complete!", canvas.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().text);
+        Assert.Equal(0, canvas.transform.childCount);
         File.Delete(Path.Combine(levels, "Castle.level"));
         castle.DownloadLevel();
         Engine.Frame();
         Assert.Equal(level, File.ReadAllText(Path.Combine(levels, "Castle.level")));
+        Assert.Equal("Level Download Complete!", canvas.transform.GetChild(0).GetChild(1).GetComponent<TMP_Text>().text);
         castle.levelName = "../x";
         castle.DownloadLevel();
         Engine.Frame();
         Assert.False(File.Exists(Path.Combine(folder, "x.level")));
         Assert.Contains("Invalid level name: ../x", errors.ToString());
+        using (Serve(new Dictionary<string, string>(), out var missing))
+        {
+            castle.levelName = "Castle";
+            castle.fileURL = missing + "Castle.level";
+            castle.DownloadLevel();
+            Engine.Frames(2);
+        }
+        Assert.Equal(level, File.ReadAllText(Path.Combine(levels, "Castle.level")));
+        Assert.Contains("Castle: Error: HTTP/1.1 404", errors.ToString());
     }
 }

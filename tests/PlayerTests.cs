@@ -98,7 +98,7 @@ public class PlayerTests : EngineTest
         Engine.RunFor(2);
         Assert.Equal((1f, 0f), (sprite.color.g, sprite.color.b));
         Assert.InRange(sprite.color.r, 0.45f, 0.55f);
-        Assert.Equal(new Color(155, 100, 0, 255), text.color);
+        Assert.Equal(new Color(155 / 255f, 100 / 255f, 0), text.color);
 
         CharCustom.rgb = false;
         Engine.Frame();
