@@ -24,10 +24,10 @@ public class DrawBoxCollider2D : MonoBehaviour
 
     void Update()
     {
-        HighightBox();
+        HighlightBox();
     }
 
-    void HighightBox()
+    void HighlightBox()
     {
         // Corners run top-right, top-left, bottom-left, bottom-right in local space and are then
         // moved to world space, so rotation and scale follow the object. The prefab's LineRenderer

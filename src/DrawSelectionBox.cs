@@ -25,13 +25,13 @@ public class DrawSelectionBox : MonoBehaviour
     void Update()
     {
         if(enable == true){
-            HighightBox();
+            HighlightBox();
         }else{
             lineRenderer.enabled = false;
         }
     }
 
-    void HighightBox()
+    void HighlightBox()
     {
         lineRenderer.enabled = true;
 

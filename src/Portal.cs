@@ -14,10 +14,10 @@ public class Portal : MonoBehaviour
     void OnCollisionEnter2D(Collision2D other)
     {
         if(canTeleport)
-            StartCoroutine(stuff(other));
+            StartCoroutine(Teleport(other));
     }
 
-    IEnumerator stuff(Collision2D collision){
+    IEnumerator Teleport(Collision2D collision){
         collision.gameObject.transform.position = new Vector2(other.transform.position.x + other.GetComponent<Portal>().offset.x , other.transform.position.y + other.GetComponent<Portal>().offset.y);
         // The target portal ignores arrivals for 0.1 seconds so the moved object is not sent
         // straight back.
