@@ -143,6 +143,6 @@ public class DiscordController : MonoBehaviour
     bool DiscordRunning()
     {
         //Returns true if there is a Discord Processs Running
-        return Process.GetProcessesByName("Discord").Length > 0 ? true : false;
+        return Process.GetProcessesByName("Discord").Length > 0;
     }
 }

@@ -70,7 +70,6 @@ public class LevelDataStorer : MonoBehaviour
         defaultSpawn[1] = 0;
 
         tempData.objects = null;
-        tempData.playerSpawn = new float[2];
         tempData.playerSpawn = defaultSpawn;
 
         yield return new WaitUntil(() => tempData.objects == null && tempData.playerSpawn == defaultSpawn);

@@ -26,7 +26,6 @@ public class LevelEntryData : MonoBehaviour
     public void UpdateItem()
     {
         nameText.text = levelName;
-        levelIcon.sprite = levelIcon.sprite;
     }
 
     public void DownloadLevel()
