@@ -107,14 +107,11 @@ public class LevelDataStorer : MonoBehaviour
         files = new string[info.Length];
         for (int i = 0; i < info.Length; i++)
         {
-            if (info[i].Extension == ".level")
+            files[i] = info[i].Name.Replace(".level", "");
+            if (files[i] == "")
             {
+                info[i].MoveTo(path + "/Unnamed.level");
                 files[i] = info[i].Name.Replace(".level", "");
-                if (files[i] == "")
-                {
-                    info[i].MoveTo(path + "/Unnamed.level");
-                    files[i] = info[i].Name.Replace(".level", "");
-                }
             }
         }
         listController.LoadItems(files);
